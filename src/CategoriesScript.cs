@@ -115,8 +115,9 @@ public class CategoriesScript : MonoBehaviour
         {
             PromptPanel.SetActive(true);
 
-            // Listeners are added on each prompt and removed only inside the handlers, so the
-            // prompt must close through Yes or No before it opens again.
+            // Listeners are added on each prompt and removed only inside the handlers: No drops
+            // both buttons' listeners and Yes its own, so the prompt must close through Yes or No
+            // before it opens again.
             YesButton.GetComponent<Button>().onClick.AddListener(() => {
                 OpenCategoryForCoins(id);
                 PromptPanel.SetActive(false);
@@ -128,6 +129,7 @@ public class CategoriesScript : MonoBehaviour
             NoButton.GetComponent<Button>().onClick.AddListener(() => {
                 PromptPanel.SetActive(false);
                 NoButton.GetComponent<Button>().onClick.RemoveAllListeners();
+                YesButton.GetComponent<Button>().onClick.RemoveAllListeners();
             });
         }
         else

@@ -55,6 +55,19 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void J4_NoThenYesBuysTheCategoryOnceAndStaysOnTheMenu()
+    {
+        Go("CategoriesScene");
+        PlayerPrefs.SetInt("Coins", 200);
+        Tap("Category2", "NoButton", "Category2", "YesButton");
+        Assert.Equal(100, Coins);
+        Assert.Equal(2, PlayerPrefs.GetInt("OpenCategory"));
+        Assert.Equal("CategoriesScene", Scene.Current.Name);
+        Assert.Equal(Color.white, TextOf("Category2").color);
+        Assert.False(Visible("PromptPanel"));
+    }
+
+    [Fact]
     public void BuyingWithTooFewCoinsOpensTheShopAndNothingElse()
     {
         Go("CategoriesScene");
