@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Category menu: lists categories from the Categories&lt;PakaNumber&gt; resource and unlocks them
+/// Category menu: lists categories from the Categories&lt;PackNumber&gt; resource and unlocks them
 /// in order, one at a time, for coins.
 /// </summary>
 public class CategoriesScript : MonoBehaviour
@@ -14,7 +14,7 @@ public class CategoriesScript : MonoBehaviour
     /// <summary>
     /// Picks which category list resource is loaded, e.g. 1 loads "Levels/Categories1".
     /// </summary>
-    public const int PakaNumber = 1;
+    public const int PackNumber = 1;
 
     public List<Category> Categories;
     public List<GameObject> Buttons;
@@ -29,7 +29,7 @@ public class CategoriesScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Categories = LevelDataManager.GetCategories(PakaNumber);
+        Categories = LevelDataManager.GetCategories(PackNumber);
         RefreshCoins();
         InitButtons();
     }

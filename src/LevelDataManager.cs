@@ -61,10 +61,10 @@ public static class LevelDataManager
     /// Returns null when the file is empty, so callers that loop over the result need a non-empty
     /// file.
     /// </summary>
-    public static List<Category> GetCategories(int PakaNumber)
+    public static List<Category> GetCategories(int PackNumber)
     {
         List<Category> Categories = new List<Category>();
-        var source = Resources.Load("Levels/Categories" + PakaNumber) as TextAsset;
+        var source = Resources.Load("Levels/Categories" + PackNumber) as TextAsset;
 
         var text = source.text;
 

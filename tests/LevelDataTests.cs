@@ -10,7 +10,7 @@ public class LevelDataTests
     public void ShippedDataReadsBackWithIdsCountedFromTheCurrentCategory()
     {
         Assert.Equal(new[] { "1 Animale", "2 Fructe", "3 Obiecte" },
-            LevelDataManager.GetCategories(CategoriesScript.PakaNumber).Select(c => c.Id + " " + c.Name));
+            LevelDataManager.GetCategories(CategoriesScript.PackNumber).Select(c => c.Id + " " + c.Name));
 
         GlobalData.CurrentCategory = 2;
         LevelDataManager.InitLevels(2);
