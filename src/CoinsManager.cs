@@ -91,9 +91,7 @@ public class CoinsManager : MonoBehaviour
 
     void MarkDone(string key)
     {
-        int Flag = 1;
-        PlayerPrefs.SetInt(key, Flag);
-
+        PlayerPrefs.SetInt(key, 1);
     }
 
     public void OpenSelriVanPage()

@@ -159,8 +159,7 @@ public class LevelScene : MonoBehaviour
 
     private void LoadImage(Image img, string source)
     {
-        Sprite Image = Resources.Load<Sprite>("Levels/Pictures/" + source);
-        img.sprite = Image;
+        img.sprite = Resources.Load<Sprite>("Levels/Pictures/" + source);
     }
 
     public void LetterPressedProxy(GameObject letter)
@@ -191,7 +190,7 @@ public class LevelScene : MonoBehaviour
 
         if (WordButton != null)
         {
-            ((WordButton.GetComponentInChildren(typeof(Text)) as Text)).text = (letter.GetComponentInChildren(typeof(Text)) as Text).text;
+            (WordButton.GetComponentInChildren(typeof(Text)) as Text).text = (letter.GetComponentInChildren(typeof(Text)) as Text).text;
             (letter.GetComponentInChildren(typeof(Text)) as Text).text = string.Empty;
 
             // currentLetter is read again after pasting, so the word is checked only when this
@@ -205,7 +204,7 @@ public class LevelScene : MonoBehaviour
 
     private void CheckWord(GameObject letter)
     {
-        var word = WordButtons.Where(b => b.activeSelf).ToList().Aggregate(string.Empty, (current, wordButton) => current + (wordButton.GetComponentInChildren(typeof(Text)) as Text).text);
+        var word = WordButtons.Where(b => b.activeSelf).Aggregate(string.Empty, (current, wordButton) => current + (wordButton.GetComponentInChildren(typeof(Text)) as Text).text);
 
         if (word == CurrentLevel.TheWord)
         {
@@ -315,7 +314,7 @@ public class LevelScene : MonoBehaviour
 
     private void PlayIncorrectAnimation()
     {
-        (WordPanel.GetComponent<Animation>()).Play();
+        WordPanel.GetComponent<Animation>().Play();
         Error();
     }
 
@@ -334,8 +333,8 @@ public class LevelScene : MonoBehaviour
     {
         if (!IsLevelDone())
         {
-            var textComponent = (wordLetter.GetComponentInChildren(typeof(Text)) as Text);
-            var value = textComponent.text.ToString();
+            var textComponent = wordLetter.GetComponentInChildren(typeof(Text)) as Text;
+            var value = textComponent.text;
             textComponent.text = string.Empty;
 
             ReturnLetterToLetters(value);
@@ -444,7 +443,7 @@ public class LevelScene : MonoBehaviour
 
     private void RemoveLetterFromLetters(GameObject wordLetter)
     {
-        var textComponent = (wordLetter.GetComponentInChildren(typeof(Text)) as Text);
+        var textComponent = wordLetter.GetComponentInChildren(typeof(Text)) as Text;
         textComponent.text = string.Empty;
     }
 

@@ -28,7 +28,7 @@ public class SelectLevelScene : MonoBehaviour
         {
             var level = _levels.ElementAt(i);
             var currentButton = Buttons.ElementAt(i);
-            var label = (currentButton.GetComponentInChildren(typeof(Text)) as Text);
+            var label = currentButton.GetComponentInChildren(typeof(Text)) as Text;
             label.text = level.LevelId.ToString();
             
             var button = currentButton.GetComponent<Button>();
