@@ -441,9 +441,9 @@ public class LevelScene : MonoBehaviour
         UpdateView();
     }
 
-    private void RemoveLetterFromLetters(GameObject wordLetter)
+    private void RemoveLetterFromLetters(GameObject letter)
     {
-        var textComponent = wordLetter.GetComponentInChildren(typeof(Text)) as Text;
+        var textComponent = letter.GetComponentInChildren(typeof(Text)) as Text;
         textComponent.text = string.Empty;
     }
 

@@ -46,8 +46,8 @@ public class SelectLevelScene : MonoBehaviour
     }
     private void MakeButtonDone(GameObject button)
     {
-        var color = button.GetComponent<Image>();
-        color.color = new Color(0.56f, 0.94f, 0.49f);
+        var image = button.GetComponent<Image>();
+        image.color = new Color(0.56f, 0.94f, 0.49f);
     }
     
     private bool IsLevelDone(int levelId)
