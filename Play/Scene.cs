@@ -1,5 +1,5 @@
-// Does the engine's part for the game's scenes: makes each scene's objects as ../shared/jobs.md
-// lists them, fills the scripts' public fields, wires the buttons, runs Awake and Start, passes on
+// Does the engine's part for the game's scenes: makes each scene's objects as the engine's scenes
+// hold them, fills the scripts' public fields, wires the buttons, runs Awake and Start, passes on
 // taps and prints what the screen shows.
 using System;
 using System.Collections.Generic;

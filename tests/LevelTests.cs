@@ -6,7 +6,7 @@ using Xunit;
 public class LevelTests : GameTest
 {
     [Fact]
-    public void J5_TheLevelListShowsTheCategorysIdsAndOpensALevel()
+    public void TheLevelListShowsTheCategorysIdsAndOpensALevel()
     {
         Go("CategoriesScene");
         PlayerPrefs.SetString("LevelsDone", Progress.Remove(18, 1).Insert(18, "1"));
@@ -24,7 +24,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J6_AWrongWordIsRefusedAndTheRightOnePays()
+    public void AWrongWordIsRefusedAndTheRightOnePays()
     {
         OpenLevel(1);
         Assert.Equal("NIVEL 1", Label("LevelText"));
@@ -63,7 +63,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J7_FinishingTheHighestOpenCategoryOpensTheNext()
+    public void FinishingTheHighestOpenCategoryOpensTheNext()
     {
         Go("CategoriesScene");
         PlayerPrefs.SetString("LevelsDone", new string('1', 17) + Progress.Substring(17));
@@ -93,7 +93,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J8_APictureShowsBigAndHides()
+    public void APictureShowsBigAndHides()
     {
         OpenLevel(1);
         Tap("Picture3");
@@ -104,7 +104,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J9_HintsRevealRemoveAndSolveForCoins()
+    public void HintsRevealRemoveAndSolveForCoins()
     {
         OpenLevel(1, coins: 200);
         Tap("HelpButton");
@@ -144,14 +144,14 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void J10_AnAdShowsOnEveryEighthLevel()
+    public void AnAdShowsOnEveryEighthLevel()
     {
         OpenLevel(8);
         Assert.Contains("(ad)", Output.ToString());
     }
 
     [Fact]
-    public void J13_ButtonsPlayTheSoundScriptsSounds()
+    public void ButtonsPlayTheSoundScriptsSounds()
     {
         OpenLevel(1);
         var sounds = Scene.Current.Scripts.OfType<SoundScript>().Single();

@@ -5,7 +5,7 @@ using Xunit;
 public class MenuTests : GameTest
 {
     [Fact]
-    public void J1_SplashSetsTheFrameRateAndLoadsTheMenu()
+    public void SplashSetsTheFrameRateAndLoadsTheMenu()
     {
         Go("SplashScene");
         Assert.Equal(600, Application.targetFrameRate);
@@ -13,7 +13,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_FirstLaunchGivesCoinsAndOpensTheFirstCategory()
+    public void FirstLaunchGivesCoinsAndOpensTheFirstCategory()
     {
         Go("CategoriesScene");
         Assert.Equal(new[] { "Animale", "Fructe", "Obiecte" }, new[] { Label("Category1"), Label("Category2"), Label("Category3") });
@@ -29,7 +29,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J3_AnOpenCategoryLoadsItsLevels()
+    public void AnOpenCategoryLoadsItsLevels()
     {
         Go("CategoriesScene");
         Tap("Category1");
@@ -38,7 +38,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_LockedCategoriesPrompt()
+    public void LockedCategoriesPrompt()
     {
         Go("CategoriesScene");
         Tap("Category3");
@@ -55,7 +55,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_NoThenYesBuysTheCategoryOnceAndStaysOnTheMenu()
+    public void NoThenYesBuysTheCategoryOnceAndStaysOnTheMenu()
     {
         Go("CategoriesScene");
         PlayerPrefs.SetInt("Coins", 200);
@@ -79,7 +79,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J12_LinksOpenTheirPagesAndPayNothing()
+    public void LinksOpenTheirPagesAndPayNothing()
     {
         Go("CategoriesScene");
         Tap("Facebook", "Improvisation", "SelriVan");

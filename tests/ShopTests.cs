@@ -5,7 +5,7 @@ using Xunit;
 public class ShopTests : GameTest
 {
     [Fact]
-    public void J11_LinksAndAdsPayAndBackReturns()
+    public void LinksAndAdsPayAndBackReturns()
     {
         Go("CategoriesScene");
         Tap("Shop");
